@@ -33,8 +33,7 @@ public static class Host
 	// Presses the mouse over the object's point on the screen, then releases it.
 	public static void Click(string name)
 	{
-		var g = GameObject.Find(name);
-		if (g is null) { Console.WriteLine("nothing here is called " + name); return; }
+		var g = GameObject.Find(name) ?? throw new ArgumentException("nothing here is called " + name);
 		Input.mousePosition = Camera.main.WorldToScreenPoint(g.transform.position);
 		Input.buttonDown = Input.button = true;
 		Application.Frame();
@@ -73,7 +72,7 @@ public static class Host
 	static GameObject prefab(string name, float radius = 0)
 	{
 		var g = add(name, 0, 0, 0, radius);
-		GameObject.all.Remove(g);
+		GameObject.all.Remove(g); // a prefab does not run, move or collide
 		return g;
 	}
 
@@ -90,7 +89,7 @@ public static class Host
 		{
 			var camera = add("Camera", 0, 0, 0);
 			camera.AddComponent<Camera>();
-			camera.AddComponent<AudioSource>();
+			camera.AddComponent<AudioSource>().isPlaying = true; // the music plays on awake
 			var board = add("MenueBoard", 0, 0, 100);
 			board.tag = "MenueBoard";
 			add("HowToBoard", 100, 0, 0).tag = "HowToBoard";
@@ -123,7 +122,7 @@ public static class Host
 		{
 			var camera = add("Camera", 0, 50, 0);
 			camera.AddComponent<Camera>();
-			camera.AddComponent<AudioSource>();
+			camera.AddComponent<AudioSource>().isPlaying = true;
 			camera.AddComponent<SoundGameStart>();
 			var orbit = camera.AddComponent<MouseOrbitTalsalio>();
 			var c = camera.transform;
@@ -147,7 +146,7 @@ public static class Host
 			var shoot = add("Shoot", -2, 48.5f, 5, 0.5f, c).AddComponent<ShootBomb>();
 			shoot.transBombe = bomb;
 			shoot.startBombPos = add("BombStart", 0, 49, 3, 0, c);
-			shoot.lookAtPos = add("LookAt", 0, 49, 1000, 0, c);
+			shoot.lookAtPos = add("LookAt", 0, 50, 100, 0, c);
 			shoot.emission = prefab("Emission");
 			var follow = add("Follow", 2, 48.5f, 5, 0.5f, c);
 			follow.AddComponent<AudioSource>();

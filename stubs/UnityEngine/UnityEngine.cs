@@ -1,5 +1,6 @@
-// A plain stand-in for the Unity engine, which is not rebuilt here: only the members that the scripts, example/ and the
-// tests call, plus Application.Frame, which runs one frame of Unity's player loop for the host (example/).
+// A plain stand-in for the Unity engine, which is not rebuilt here: only what the scripts, example/ and the tests call,
+// and Application.Frame, which runs one frame of Unity's player loop for the host.
+#pragma warning disable 660, 661
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,21 +17,12 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) => gone(a) ? gone(b) : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !gone(o);
-		public override bool Equals(object o) => base.Equals(o);
-		public override int GetHashCode() => base.GetHashCode();
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			var g = (GameObject)original;
-			var c = new GameObject(g.name + "(Clone)") { tag = g.tag };
-			c.cs.Clear();
-			foreach (var k in g.cs)
-			{
-				var n = (Component)k.MemberwiseClone();
-				n.gameObject = c;
-				c.cs.Add(n);
-			}
-			c.transform.parent = null;
+			var c = new GameObject(g.name + "(Clone)") { cs = g.cs.Select(k => (Component)k.MemberwiseClone()).ToList() };
+			c.cs.ForEach(k => k.gameObject = c);
 			c.transform.position = position;
 			c.transform.rotation = rotation;
 			return c;
@@ -133,7 +125,7 @@ namespace UnityEngine
 			hit = default;
 			N.Vector3 m = ray.origin - transform.position;
 			float b = N.Vector3.Dot(m, ray.direction), d = b * b - m.LengthSquared() + radius * radius;
-			return d >= 0 && -b + MathF.Sqrt(d) >= 0 && -b - MathF.Sqrt(d) <= maxDistance;
+			return d >= 0 && MathF.Sqrt(d) >= b && -b - MathF.Sqrt(d) <= maxDistance;
 		}
 	}
 
@@ -141,7 +133,7 @@ namespace UnityEngine
 	public class Camera : Component
 	{
 		const float focal = 500;
-		public static Camera main => GameObject.all.Where(g => g.activeSelf).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c is not null);
+		public static Camera main => GameObject.all.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c is not null);
 		public Ray ScreenPointToRay(Vector3 p) => new(transform.position, transform.rotation * new Vector3(p.x / focal, p.y / focal, 1));
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
@@ -171,19 +163,10 @@ namespace UnityEngine
 
 	public static class Mathf { public const float Infinity = float.PositiveInfinity; }
 
-	public static class Random
-	{
-		static readonly System.Random random = new();
-		public static int Range(int min, int max) => random.Next(min, max);
-	}
+	public static class Random { public static int Range(int min, int max) => System.Random.Shared.Next(min, max); }
+	public static class Time { public static float time, deltaTime = 0.02f; }
 
-	public static class Time
-	{
-		public static float time;
-		public static float deltaTime = 0.02f;
-	}
-
-	// The host sets the mouse: buttonDown for one frame, button while held, the axes' movement in this frame.
+	// The host sets the mouse: buttonDown for one frame, button while held, and the axes.
 	public static class Input
 	{
 		public static bool buttonDown, button;
@@ -204,12 +187,7 @@ namespace UnityEngine
 
 	public static class Resources { public static void UnloadUnusedAssets() { } }
 
-	// No device here.
-	public static class Handheld
-	{
-		public static void Vibrate() { }
-		public static void ClearShaderCache() { }
-	}
+	public static class Handheld { public static void Vibrate() { } public static void ClearShaderCache() { } } // no device here
 
 	public static class Application
 	{
@@ -270,8 +248,7 @@ namespace UnityEngine
 		// (one of them needs a rigidbody); a body stops at the first that it meets.
 		static void physics()
 		{
-			var live = GameObject.all.Where(g => g.activeSelf).ToList();
-			var cs = live.Select(g => g.GetComponent<Collider>()).Where(c => c is not null).ToList();
+			var cs = GameObject.all.Where(g => g.activeSelf).Select(g => g.GetComponent<Collider>()).Where(c => c is not null).ToList();
 			var meet = new List<(float t, Collider a, Collider b)>();
 			for (int i = 0; i < cs.Count; i++)
 				for (int j = i + 1; j < cs.Count; j++)

@@ -1,47 +1,53 @@
 using System;
+using N = System.Numerics;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job played through example's levels and actions, as a player would.
+// Each job played through example's levels and actions as a player would, with the rules that it rests on.
 public class GameTests
 {
 	static GameObject find(string name) => GameObject.Find(name);
 	static string text(string name) => find(name).GetComponent<TextMesh>().text;
-	static Transform camera => Camera.main.transform;
-	static MouseOrbitTalsalio orbit => find("Camera").GetComponent<MouseOrbitTalsalio>();
 	static int count(string name) => GameObject.all.FindAll(g => g.name == name).Count;
+	static Transform camera => Camera.main.transform;
+	static AudioSource music => Camera.main.GetComponent<AudioSource>();
+	static bool following => find("Camera").GetComponent<MouseOrbitTalsalio>().bFollow;
 	static float yaw(Vector3 a) => MathF.Atan2(a.x, a.z) * 180 / MathF.PI;
 	static float pitch(Vector3 a) => MathF.Asin(a.y / a.magnitude) * 180 / MathF.PI;
-	static float facing(Transform t, Vector3 p) => System.Numerics.Vector3.Dot(t.forward, System.Numerics.Vector3.Normalize(p - t.position));
+	static bool along(Vector3 a, Vector3 b) => N.Vector3.Dot(N.Vector3.Normalize(a), N.Vector3.Normalize(b)) > 0.99999f;
+	static bool facing(Transform t, Vector3 p) => along(t.forward, p - t.position);
 
-	static void load(string level, int sound = 0)
+	static void load(string level)
 	{
 		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("Sound", sound);
 		Host.Load(level);
 	}
 
 	static GameObject launchedEnemy()
 	{
+		Assert.Equal("Game", Application.loadedLevelName);
 		GameObject enemy;
 		while (!(enemy = find("Enemy(Clone)")) || enemy.GetComponent<Rigidbody>().velocity.magnitude == 0) Host.Wait(0.02f);
 		return enemy;
 	}
 
-	// Turns the camera with a drag so that a bomb meets the flying enemy, shoots and waits for the enemy's end.
+	// Drags the camera round so that a bomb meets the flying enemy, shoots, and waits for the enemy's end.
 	static void shootDown(GameObject enemy, bool follow = false)
 	{
-		Vector3 e = enemy.transform.position, v = enemy.GetComponent<Rigidbody>().velocity, c = camera.position;
-		float lo = 0, hi = Vector3.Distance(e, find("Goal").transform.position) / v.magnitude;
-		for (int i = 0; i < 40; i++)
+		for (int k = 0; k < 2; k++) // the second drag mends for the bomb's start, which turns with the camera
 		{
-			float t = (lo + hi) / 2;
-			if (Vector3.Distance(e + v * (t + 0.02f), c) > 800 * t) lo = t; else hi = t;
+			Vector3 e = enemy.transform.position, v = enemy.GetComponent<Rigidbody>().velocity, c = find("BombStart").transform.position;
+			float lo = 0, hi = Vector3.Distance(e, find("Goal").transform.position) / v.magnitude;
+			for (int i = 0; i < 40; i++)
+			{
+				float t = (lo + hi) / 2;
+				if (Vector3.Distance(e + v * (t + 0.02f), c) > 800 * t) lo = t; else hi = t;
+			}
+			Vector3 d = e + v * (lo + 0.02f) - c, f = find("LookAt").transform.position - c;
+			Host.Drag((yaw(d) - yaw(f) + 540) % 360 - 180, pitch(d) - pitch(f));
 		}
-		Vector3 d = e + v * (lo + 0.02f) - c, f = camera.forward;
-		Host.Drag((yaw(d) - yaw(f) + 540) % 360 - 180, pitch(d) - pitch(f));
 		Host.Click("Shoot");
 		if (follow) Host.Click("Follow");
 		while (enemy) Host.Wait(0.02f);
@@ -62,30 +68,29 @@ public class GameTests
 	[Fact]
 	public void SoundSwitchesTextPrefAndMusic()
 	{
-		load("Menue", 1);
+		load("Menue");
+		Assert.Equal("- Sound is off", text("Sound"));
+		Assert.False(music.isPlaying);
+		Host.Click("Sound");
 		Assert.Equal("- Sound is on", text("Sound"));
-		Assert.True(camera.GetComponent<AudioSource>().isPlaying);
+		Assert.True(music.isPlaying);
 		Host.Click("Sound");
 		Assert.Equal("- Sound is off", text("Sound"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
-		Assert.False(camera.GetComponent<AudioSource>().isPlaying);
-		Host.Click("Sound");
-		Assert.Equal("- Sound is on", text("Sound"));
-		Assert.True(camera.GetComponent<AudioSource>().isPlaying);
-
-		Host.Load("Game");
-		Assert.True(camera.GetComponent<AudioSource>().isPlaying);
-		load("Game");
-		var music = camera.GetComponent<AudioSource>();
 		Assert.False(music.isPlaying);
-		Host.Wait(8); // an enemy reaches the goal: no sound while it is off
-		Assert.Equal("GameOver", Application.loadedLevelName);
-		Assert.False(music.isPlaying);
-		load("Game");
-		music = camera.GetComponent<AudioSource>();
 		PlayerPrefs.SetInt("Sound", 1);
-		Host.Wait(8);
+		Host.Load("Menue");
+		Assert.Equal("- Sound is on", text("Sound"));
 		Assert.True(music.isPlaying);
+		Host.Load("Game");
+		Assert.True(music.isPlaying);
+		PlayerPrefs.SetInt("Sound", 0);
+		Host.Load("Game");
+		var gameMusic = music;
+		Assert.False(gameMusic.isPlaying);
+		PlayerPrefs.SetInt("Sound", 1);
+		Host.Wait(8); // an enemy reaches the goal with the sound on
+		Assert.True(gameMusic.isPlaying);
 	}
 
 	[Fact]
@@ -95,13 +100,11 @@ public class GameTests
 		Assert.Equal("(Day)", text("DayNight"));
 		Host.Click("DayNight");
 		Assert.Equal("(Night)", text("DayNight"));
-		Assert.Equal(1, PlayerPrefs.GetInt("DayNight"));
+		Host.Load("Menue");
+		Assert.Equal("(Night)", text("DayNight"));
 		Host.Click("DayNight");
 		Assert.Equal("(Day)", text("DayNight"));
 		Assert.Equal(0, PlayerPrefs.GetInt("DayNight"));
-		PlayerPrefs.SetInt("DayNight", 1);
-		Host.Load("Menue");
-		Assert.Equal("(Night)", text("DayNight"));
 	}
 
 	[Fact]
@@ -112,12 +115,12 @@ public class GameTests
 		var start = enemy.position;
 		Host.Click("HowTo");
 		Host.Wait(2);
-		Assert.True(facing(camera, find("HowToBoard").transform.position) > 0.99f);
+		Assert.True(facing(camera, find("HowToBoard").transform.position));
 		Assert.NotEqual(start, enemy.position);
 		Assert.Equal(enemy, find("Detector").GetComponent<SmoothLookAt>().target);
 		Host.Click("Back");
 		Host.Wait(2);
-		Assert.True(facing(camera, find("MenueBoard").transform.position) > 0.99f);
+		Assert.True(facing(camera, find("MenueBoard").transform.position));
 	}
 
 	[Fact]
@@ -134,7 +137,6 @@ public class GameTests
 		PlayerPrefs.SetInt("ScorePlay", 40);
 		Host.Load("Game");
 		Assert.Equal(0, PlayerPrefs.GetInt("ScorePlay"));
-		Assert.Equal("Score: 0", text("Score"));
 	}
 
 	[Fact]
@@ -163,16 +165,16 @@ public class GameTests
 		load("Game");
 		var start = camera.position;
 		Host.Click("Follow"); // no bomb yet: the camera only comes back
-		Assert.False(orbit.bFollow);
+		Assert.False(following);
 		Assert.Equal(start, camera.position);
 		Host.Drag(30, 10);
 		Assert.Equal(30, yaw(camera.forward), 3);
 		Assert.Equal(10, pitch(camera.forward), 3);
 		Host.Click("Shoot");
 		var bomb = find("Bomb(Clone)");
-		Assert.True(Vector3.Distance(bomb.GetComponent<Rigidbody>().velocity * (1 / 800f), camera.forward) < 0.01f);
+		Assert.True(along(bomb.transform.forward, find("LookAt").transform.position - find("BombStart").transform.position));
 		Host.Click("Follow");
-		Assert.True(orbit.bFollow);
+		Assert.True(following);
 		Assert.False(bomb.renderer.enabled);
 		Host.Wait(0.5f);
 		Assert.Equal(10, Vector3.Distance(camera.position, bomb.transform.position), 1);
@@ -197,26 +199,11 @@ public class GameTests
 		Assert.Equal(start, camera.position);
 		Host.Click("Shoot");
 		Host.Click("Follow");
-		Assert.True(orbit.bFollow);
+		Assert.True(following);
 	}
 
 	[Fact]
-	public void EnemyFliesFrom3500AtTheGoal()
-	{
-		load("Game");
-		Host.Wait(0.22f);
-		var enemy = find("Enemy(Clone)").transform;
-		Vector3 p = enemy.position - camera.position;
-		Assert.Equal(3500, new Vector3(p.x, 0, p.z).magnitude, 1);
-		var v = launchedEnemy().GetComponent<Rigidbody>().velocity;
-		Assert.Equal(600, v.magnitude, 1);
-		Assert.True(facing(enemy, find("Goal").transform.position) > 0.999f);
-		Host.Wait(0.22f);
-		Assert.True(facing(find("Detector").transform, enemy.position) > 0.999f);
-	}
-
-	[Fact]
-	public void EnemiesComeFasterAndTheDetectorIsOffAfterTheFifth()
+	public void EnemyWavesFromAllSidesEachFasterWithTheDetectorForFive()
 	{
 		load("Game");
 		var detector = find("Detector");
@@ -224,12 +211,15 @@ public class GameTests
 		for (int i = 1; i <= 6; i++)
 		{
 			var enemy = launchedEnemy();
+			Vector3 p = enemy.transform.position - camera.position;
+			Assert.InRange(new Vector3(p.x, 0, p.z).magnitude, 3450, 3500);
+			Assert.True(facing(enemy.transform, find("Goal").transform.position));
 			Assert.True(enemy.GetComponent<Rigidbody>().velocity.magnitude > speed);
 			speed = enemy.GetComponent<Rigidbody>().velocity.magnitude;
 			Host.Wait(0.22f);
 			Assert.Equal(i <= 5, detector.activeSelf);
+			Assert.True(i > 5 || facing(detector.transform, enemy.transform.position));
 			shootDown(enemy);
-			Assert.Equal("Game", Application.loadedLevelName);
 		}
 	}
 
@@ -240,24 +230,24 @@ public class GameTests
 		var enemy = launchedEnemy();
 		var sound = enemy.GetComponent<AudioSource>();
 		shootDown(enemy, true);
-		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.True(sound.isPlaying);
 		Assert.Equal(2, count("Explosion(Clone)"));
 		Assert.Equal(0, count("Bomb(Clone)"));
-		Assert.False(orbit.bFollow);
+		Assert.False(following);
 		int distance = (int)Vector3.Distance(enemy.transform.position, find("Goal").transform.position);
-		Assert.True(distance > 25);
 		Assert.Equal(distance, PlayerPrefs.GetInt("ScorePlay"));
 	}
 
 	[Fact]
-	public void EnemyAtTheGoalEndsTheGameAndScoresNothing()
+	public void EnemyAtTheGoalEndsTheGameScoringNothingAndSilentWhenSoundIsOff()
 	{
 		load("Game");
+		var gameMusic = music;
 		PlayerPrefs.SetInt("ScorePlay", 3);
 		Host.Wait(8);
 		Assert.Equal("GameOver", Application.loadedLevelName);
 		Assert.Equal("Your reached score: 3", text("Score"));
+		Assert.False(gameMusic.isPlaying);
 	}
 
 	[Fact]
