@@ -1,5 +1,6 @@
 // Does Unity's part for the scripts and no more: builds each level's objects in code (there are no scene files), runs
-// frames, and plays the player's actions from the command line: click NAME, drag DX DY, wait SECONDS.
+// frames, and plays the player's actions from the command line: click NAME, drag DX DY, wait SECONDS. After each one
+// it prints what the player sees: the level, its texts and the objects that show.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -58,7 +59,7 @@ public static class Host
 
 	public static string Show() => Application.loadedLevelName + ": " +
 		string.Join(", ", GameObject.all.Select(g => g.GetComponent<TextMesh>()?.text).Where(t => t is not null)) + " | " +
-		string.Join(", ", GameObject.all.Select(g => g.name));
+		string.Join(", ", GameObject.all.Where(g => g.renderer?.enabled != false).Select(g => g.name));
 
 	static GameObject add(string name, float x, float y, float z, float radius = 0, Transform parent = null)
 	{

@@ -107,11 +107,7 @@ namespace UnityEngine
 		public static Vector3 operator *(Quaternion r, Vector3 v) => N.Vector3.Transform(v, r.q);
 	}
 
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = N.Vector3.Normalize(direction); }
-	}
+	public struct Ray { public Vector3 origin, direction; }
 
 	public struct RaycastHit { }
 	public class Collision { }
@@ -134,7 +130,8 @@ namespace UnityEngine
 	{
 		const float focal = 500;
 		public static Camera main => GameObject.all.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c is not null);
-		public Ray ScreenPointToRay(Vector3 p) => new(transform.position, transform.rotation * new Vector3(p.x / focal, p.y / focal, 1));
+		public Ray ScreenPointToRay(Vector3 p) =>
+			new() { origin = transform.position, direction = N.Vector3.Normalize(transform.rotation * new Vector3(p.x / focal, p.y / focal, 1)) };
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			Vector3 l = N.Vector3.Transform(p - transform.position, N.Quaternion.Inverse(transform.rotation.q));
