@@ -77,6 +77,12 @@ public static class Host
 		return g;
 	}
 
+	static void text<T>(GameObject g) where T : Component, new()
+	{
+		g.AddComponent<TextMesh>();
+		g.AddComponent<T>();
+	}
+
 	static GameObject option(string name, int iOption, float x, float y, float z)
 	{
 		var g = add(name, x, y, z, 5);
@@ -96,16 +102,10 @@ public static class Host
 			add("HowToBoard", 100, 0, 0).tag = "HowToBoard";
 			camera.AddComponent<SmoothLookAt>().target = board.transform;
 			option("Start", 1, 0, 20, 90);
-			var sound = option("Sound", 2, 0, 5, 90);
-			sound.AddComponent<TextMesh>();
-			sound.AddComponent<SoundStartScene>();
+			text<SoundStartScene>(option("Sound", 2, 0, 5, 90));
 			option("HowTo", 4, 0, -10, 90);
-			var dayNight = option("DayNight", 6, 0, -25, 90);
-			dayNight.AddComponent<TextMesh>();
-			dayNight.AddComponent<DayNight>();
-			var score = add("Score", 0, 35, 90);
-			score.AddComponent<TextMesh>();
-			score.AddComponent<Score>();
+			text<DayNight>(option("DayNight", 6, 0, -25, 90));
+			text<Score>(add("Score", 0, 35, 90));
 			option("Back", 5, 90, -20, 0);
 			var detector = add("Detector", 90, 10, 0);
 			detector.AddComponent<SmoothLookAt>();
@@ -114,9 +114,7 @@ public static class Host
 		else if (level == "GameOver")
 		{
 			add("Camera", 0, 0, 0).AddComponent<Camera>();
-			var score = add("Score", 0, 10, 50);
-			score.AddComponent<TextMesh>();
-			score.AddComponent<ScoreGameOver>();
+			text<ScoreGameOver>(add("Score", 0, 10, 50));
 			option("Menue", 3, 0, -10, 50);
 		}
 		else // Game and GameNight
@@ -130,9 +128,7 @@ public static class Host
 			add("StartScene", 0, 0, 0).AddComponent<StartScene>();
 			var goal = add("Goal", 0, 0, 0, 10);
 			goal.AddComponent<Dead>();
-			var score = add("Score", 0, 53, 10, 0, c);
-			score.AddComponent<TextMesh>();
-			score.AddComponent<ScoreUpdate>();
+			text<ScoreUpdate>(add("Score", 0, 53, 10, 0, c));
 
 			var explosion = prefab("Explosion");
 			var bomb = prefab("Bomb", 1);
