@@ -151,11 +151,25 @@ namespace UnityEngine
 	public class Renderer : Component { public bool enabled = true; }
 	public class TextMesh : Component { public string text; }
 
+	public class AudioClip : Object { public float length; }
+
 	public class AudioSource : Component
 	{
+		public AudioClip clip;
 		public bool isPlaying;
 		public void Play() => isPlaying = true;
 		public void Stop() => isPlaying = false;
+
+		// Plays the clip from an object of its own at the point, which is destroyed when the clip ends.
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+		{
+			var g = new GameObject("One shot audio");
+			g.transform.position = position;
+			var a = g.AddComponent<AudioSource>();
+			a.clip = clip;
+			a.Play();
+			Destroy(g, clip.length);
+		}
 	}
 
 	public static class Mathf { public const float Infinity = float.PositiveInfinity; }

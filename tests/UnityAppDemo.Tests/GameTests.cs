@@ -228,9 +228,9 @@ public class GameTests
 	{
 		load("Game");
 		var enemy = launchedEnemy();
-		var sound = enemy.GetComponent<AudioSource>();
+		var clip = enemy.GetComponent<AudioSource>().clip;
 		shootDown(enemy, true);
-		Assert.True(sound.isPlaying);
+		Assert.Contains(GameObject.all, g => g.GetComponent<AudioSource>() is { isPlaying: true } a && a.clip == clip);
 		Assert.Equal(2, count("Explosion(Clone)"));
 		Assert.Equal(0, count("Bomb(Clone)"));
 		Assert.False(following);

@@ -22,7 +22,7 @@ public class CollisionEnemy : MonoBehaviour {
 
 	void OnCollisionEnter(Collision collision)
 	{
-		audio.Play();
+		AudioSource.PlayClipAtPoint(audio.clip, gameObject.transform.position);
 
 		GameObject goObjectExplode = Instantiate(goExplosion, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
 		Destroy(goObjectExplode,2f);
