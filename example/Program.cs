@@ -137,7 +137,7 @@ public static class Host
 			bomb.AddComponent<CollisionBomb>().goExplosion = explosion;
 			var enemy = prefab("Enemy", 5);
 			enemy.AddComponent<Rigidbody>();
-			enemy.AddComponent<AudioSource>().clip = new AudioClip { name = "Explosion", length = 2 }; // a blank clip
+			enemy.AddComponent<AudioSource>().clip = new AudioClip { length = 2 }; // a blank clip
 			enemy.AddComponent<CollisionEnemy>().goExplosion = explosion;
 
 			var shoot = add("Shoot", -2, 48.5f, 5, 0.5f, c).AddComponent<ShootBomb>();
