@@ -32,13 +32,13 @@ public class Click : MonoBehaviour {
 					{
 						gameObject.GetComponent<TextMesh>().text = "- Sound is off";
 						PlayerPrefs.SetInt("Sound", 0);
-					(Camera.main.GetComponent<AudioSource>()).Stop();
+						Camera.main.GetComponent<AudioSource>().Stop();
 					}
 					else
 					{
 						gameObject.GetComponent<TextMesh>().text = "- Sound is on";
 						PlayerPrefs.SetInt("Sound", 1);
-					(Camera.main.GetComponent<AudioSource>()).Play();
+						Camera.main.GetComponent<AudioSource>().Play();
 					}
 				}
 				else if(iOption == 3)
@@ -86,6 +86,6 @@ public class Click : MonoBehaviour {
 	private void lookAtSmoothTo(GameObject thisGo)
 	{
 	 	SmoothLookAt cSmoothCamera = Camera.main.GetComponent(typeof(SmoothLookAt)) as SmoothLookAt;
-		(cSmoothCamera).target = thisGo.transform;
+		cSmoothCamera.target = thisGo.transform;
 	}
 }

@@ -12,7 +12,7 @@ public class Dead : MonoBehaviour {
 	void OnCollisionEnter(Collision collision)
 	{
 		if(PlayerPrefs.GetInt("Sound") == 1)
-			(Camera.main.GetComponent<AudioSource>()).Play();
+			Camera.main.GetComponent<AudioSource>().Play();
 
 		Handheld.Vibrate();
 		Application.LoadLevel("GameOver");		

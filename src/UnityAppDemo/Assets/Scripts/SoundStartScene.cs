@@ -7,10 +7,10 @@ public class SoundStartScene : MonoBehaviour
 		void Start ()
 		{
 				if (PlayerPrefs.GetInt ("Sound") == 1) {
-						(Camera.main.GetComponent<AudioSource>()).Play ();
+						Camera.main.GetComponent<AudioSource>().Play ();
 						gameObject.GetComponent<TextMesh> ().text = "- Sound is on";
 				} else {
-						(Camera.main.GetComponent<AudioSource>()).Stop ();
+						Camera.main.GetComponent<AudioSource>().Stop ();
 						gameObject.GetComponent<TextMesh> ().text = "- Sound is off";
 				}
 		}
