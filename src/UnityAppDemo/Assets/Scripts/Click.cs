@@ -78,9 +78,7 @@ public class Click : MonoBehaviour {
 
 	private GameObject getMenueObjectByTag(string sTag)
 	{
-		GameObject goNewBoard = null;
-		goNewBoard = GameObject.FindGameObjectWithTag(sTag);
-		return goNewBoard;
+		return GameObject.FindGameObjectWithTag(sTag);
 	}
 
 	private void lookAtSmoothTo(GameObject thisGo)
