@@ -139,12 +139,12 @@ namespace UnityEngine
 		}
 	}
 
-	// No gravity, mass 1: a force is the impulse of one 0.02 s step.
+	// No gravity, mass 1: a force is the impulse of one frame.
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
 		public bool freezeRotation;
-		public void AddForce(Vector3 force) => velocity += force * 0.02f;
+		public void AddForce(Vector3 force) => velocity += force * Time.deltaTime;
 		public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForce(force);
 	}
 

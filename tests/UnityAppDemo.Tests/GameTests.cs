@@ -29,7 +29,7 @@ public class GameTests
 	{
 		Assert.Equal("Game", Application.loadedLevelName);
 		GameObject enemy;
-		while (!(enemy = find("Enemy(Clone)")) || enemy.GetComponent<Rigidbody>().velocity.magnitude == 0) Host.Wait(0.02f);
+		while (!(enemy = find("Enemy(Clone)")) || enemy.GetComponent<Rigidbody>().velocity.magnitude == 0) Host.Wait(Time.deltaTime);
 		return enemy;
 	}
 
@@ -43,14 +43,14 @@ public class GameTests
 			for (int i = 0; i < 40; i++)
 			{
 				float t = (lo + hi) / 2;
-				if (Vector3.Distance(e + v * (t + 0.02f), c) > 800 * t) lo = t; else hi = t;
+				if (Vector3.Distance(e + v * (t + Time.deltaTime), c) > 800 * t) lo = t; else hi = t;
 			}
-			Vector3 d = e + v * (lo + 0.02f) - c, f = find("LookAt").transform.position - c;
+			Vector3 d = e + v * (lo + Time.deltaTime) - c, f = find("LookAt").transform.position - c;
 			Host.Drag((yaw(d) - yaw(f) + 540) % 360 - 180, pitch(d) - pitch(f));
 		}
 		Host.Click("Shoot");
 		if (follow) Host.Click("Follow");
-		while (enemy) Host.Wait(0.02f);
+		while (enemy) Host.Wait(Time.deltaTime);
 	}
 
 	[Fact]
@@ -255,7 +255,7 @@ public class GameTests
 	{
 		load("Game");
 		PlayerPrefs.SetInt("ScorePlay", 30);
-		Host.Wait(0.02f);
+		Host.Wait(Time.deltaTime);
 		Assert.Equal("Score: 30", text("Score"));
 		PlayerPrefs.SetInt("Score", 20);
 		Host.Load("GameOver");
