@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job played through example's levels and actions as a player would, with the rules that it rests on.
+// What the player does, played through example's levels and actions, with the rules that it rests on.
 public class GameTests
 {
 	static GameObject find(string name) => GameObject.Find(name);
